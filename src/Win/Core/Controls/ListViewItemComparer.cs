@@ -1,0 +1,51 @@
+using System.Collections;
+using System.Windows.Forms;
+
+namespace Zalviria.Win.Core.Controls
+{
+    public class ListViewItemComparer : IComparer
+    {
+        private int column;
+        private SortOrder sortOrder;
+
+        public ListViewItemComparer()
+        {
+            SortColumn = 0;
+            SortOrder = SortOrder.None;
+        }
+
+        /// <summary>
+        /// Stores that column to be sorted.
+        /// </summary>
+        public int SortColumn
+        {
+            set { column = value; }
+            get { return column; }
+        }
+
+        /// <summary>
+        /// Stores the sort order.
+        /// </summary>
+        public SortOrder SortOrder
+        {
+            set { sortOrder = value; }
+            get { return sortOrder; }
+        }
+
+        /// <summary>
+        /// Compares the two items.
+        /// </summary>
+        public int Compare(object x, object y)
+        {
+            ListViewItem item1 = (ListViewItem)x, item2 = (ListViewItem)y;
+            int compareResult = string.Compare(item1.SubItems[SortColumn].Text,
+                item2.SubItems[SortColumn].Text);
+
+            if (SortOrder == SortOrder.Ascending)
+                return compareResult;
+            if (SortOrder == SortOrder.Descending)
+                return -compareResult;
+            return 0;
+        }
+    }
+}
