@@ -209,7 +209,7 @@ namespace Zalviria.RDP.Client.BAL
                     }
                 }
 
-                if (select == DataSelection.Recent5 && list.Count > 0)
+                if (select != DataSelection.All && list.Count > 0)
                 {
                     var servers = list.OrderByDescending(t => t.AccessedOn).ToList();
                     list = new List<RemoteConnection>();

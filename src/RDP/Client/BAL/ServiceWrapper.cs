@@ -10,7 +10,7 @@ namespace Zalviria.RDP.Client.BAL
     /// Static wrappers over IDataService. Each call builds the endpoint from the server name and
     /// runs through ServiceHelper with 10 as its last argument.
     /// </summary>
-    internal static class ServiceWrapper
+    public static class ServiceWrapper
     {
         #region Public Methods.
 
@@ -175,7 +175,7 @@ namespace Zalviria.RDP.Client.BAL
                               Username = username,
                               Name = Path.GetFileName(file),
                               Data = fileStream,
-                              Length = file.Length
+                              Length = fileStream.Length
                           };
                 ServiceHelper<IDataService>.Call((service) => service.UploadFile(request), uri, 10);
 
