@@ -22,11 +22,11 @@ public class WindowsTests
             list.Items.Add(new ListViewItem(new[] { "a", "2" }) { Checked = true });
             list.CreateControl();
 
-            list.Click(0);
+            list.ClickColumn(0);
             Assert.Equal("abc", Texts(list, 0));
-            list.Click(0);
+            list.ClickColumn(0);
             Assert.Equal("cba", Texts(list, 0));
-            list.Click(1);
+            list.ClickColumn(1);
             Assert.Equal("123", Texts(list, 1));
 
             list.SelectedItem = list.Items[1];
@@ -63,7 +63,7 @@ public class WindowsTests
 
     private class ClickableListView : ListViewEx
     {
-        public void Click(int column)
+        public void ClickColumn(int column)
         {
             OnColumnClick(new ColumnClickEventArgs(column));
         }
