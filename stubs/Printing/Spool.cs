@@ -1,24 +1,22 @@
 // Stand-in: part of the replacement for the PDF and DOS printing libraries (see PdfPrint.cs and
 // CPrinter.cs). Printers are devices, so each job is written to a spool folder instead.
 using System;
-using System.Configuration;
 using System.IO;
 
 namespace PdfPrintingNet
 {
     /// <summary>
-    /// The spool: one folder a printer under the folder that the PrintSpool setting, or else the
-    /// PRINT_SPOOL environment variable, names (the temporary folder's PrintSpool when neither
-    /// does). An empty printer name is the default printer, spooled under "Default".
+    /// The spool: one folder a printer under the folder that the PRINT_SPOOL environment variable
+    /// names (else the temporary folder's PrintSpool). An empty printer name is the default
+    /// printer, spooled under "Default".
     /// </summary>
-    public static class Spool
+    internal static class Spool
     {
         public static string Folder
         {
             get
             {
-                string folder = ConfigurationManager.AppSettings["PrintSpool"];
-                if (string.IsNullOrEmpty(folder)) folder = Environment.GetEnvironmentVariable("PRINT_SPOOL");
+                string folder = Environment.GetEnvironmentVariable("PRINT_SPOOL");
                 if (string.IsNullOrEmpty(folder)) folder = Path.Combine(Path.GetTempPath(), "PrintSpool");
 
                 return folder;
