@@ -102,8 +102,9 @@ public class DataServiceJobTests : IDisposable
 
             Print(ServiceWrapper.DownloadPrintDocument("localhost", "alice"), null);
 
-            Assert.EndsWith(" TRIAL Print invoice.pdf", Directory.GetFiles(Path.Combine(spool, "Office")).Single());
-            Assert.Equal("%PDF invoice", File.ReadAllText(Directory.GetFiles(Path.Combine(spool, "Office")).Single()));
+            string office = Directory.GetFiles(Path.Combine(spool, "Office")).Single();
+            Assert.EndsWith(" TRIAL Print invoice.pdf", office);
+            Assert.Equal("%PDF invoice", File.ReadAllText(office));
             string[] jobs = Directory.GetFiles(Path.Combine(spool, "Default")).OrderBy(t => t).ToArray();
             Assert.EndsWith(" TRIAL PrintWithAdobe invoice.pdf", jobs[0]);
             Assert.EndsWith(" notes.txt", jobs[1]);
