@@ -192,7 +192,12 @@ namespace Zalviria.Logging
                     string file1 = string.Format("{0} {1} (1){2}", Path.Combine(Path.GetDirectoryName(logFile),
                     Path.GetFileNameWithoutExtension(logFile)), lastWriteDate.ToString("yyyy-MM-dd"), Path.GetExtension(logFile));
 
-                    if (File.Exists(file1)) File.SetLastWriteTime(logFile, DateTime.Now);
+                    // When both archives are there, Trace.log is kept and dated today instead.
+                    if (File.Exists(file1))
+                    {
+                        File.SetLastWriteTime(logFile, DateTime.Now);
+                        return;
+                    }
 
                     File.Move(file, file1);
 

@@ -27,6 +27,8 @@ public class RemoteConnectionTests : IDisposable
     [Fact]
     public void SaveGetListAndRemoveTheUsersConnections()
     {
+        // Another user's connection and one that names no user share the file and stay in it.
+        File.WriteAllText(LocalResources.ServerInfoFile, "[{\"Server\":\"other\",\"AccessedBy\":\"someone else\"},{\"Server\":\"unknown\"}]");
         DateTime now = DateTime.Now;
         for (int day = 0; day < 12; day++)
             new RemoteConnection() { Server = "server" + day, AccessedBy = Environment.UserName, AccessedOn = now.AddDays(day) }.Save();
@@ -41,6 +43,8 @@ public class RemoteConnectionTests : IDisposable
         connections.Remove(connections.Get("server3"));
         Assert.Null(connections.Get("server3"));
         Assert.Equal(11, connections.List(DataSelection.All).Count);
+        var stored = JsonConvert.DeserializeObject<RemoteConnection[]>(File.ReadAllText(LocalResources.ServerInfoFile));
+        Assert.Equal(new[] { "other", "unknown" }, stored.Where(t => t.AccessedBy != Environment.UserName).Select(t => t.Server));
     }
 
     [Fact]

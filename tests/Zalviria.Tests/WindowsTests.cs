@@ -20,14 +20,15 @@ public class WindowsTests
             list.Items.Add(new ListViewItem(new[] { "b", "1" }));
             list.Items.Add(new ListViewItem(new[] { "c", "3" }) { Checked = true });
             list.Items.Add(new ListViewItem(new[] { "a", "2" }) { Checked = true });
+            list.Items.Add(new ListViewItem("d"));
             list.CreateControl();
 
             list.ClickColumn(0);
-            Assert.Equal("abc", Texts(list, 0));
+            Assert.Equal("abcd", Texts(list, 0));
             list.ClickColumn(0);
-            Assert.Equal("cba", Texts(list, 0));
+            Assert.Equal("dcba", Texts(list, 0));
             list.ClickColumn(1);
-            Assert.Equal("123", Texts(list, 1));
+            Assert.Equal("dbac", Texts(list, 0));
 
             list.SelectedItem = list.Items[1];
             Assert.Same(list.Items[1], list.SelectedItem);

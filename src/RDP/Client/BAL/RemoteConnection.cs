@@ -201,7 +201,7 @@ namespace Zalviria.RDP.Client.BAL
                 {
                     try
                     {
-                        list = list.Where(t => t.AccessedBy.Equals(Environment.UserName)).ToList();
+                        list = list.Where(t => Environment.UserName.Equals(t.AccessedBy)).ToList();
                     }
                     catch
                     {
@@ -259,7 +259,7 @@ namespace Zalviria.RDP.Client.BAL
                 {
                     try
                     {
-                        servers = servers.Where(t => t.AccessedBy.Equals(Environment.UserName)).ToList();
+                        servers = servers.Where(t => Environment.UserName.Equals(t.AccessedBy)).ToList();
                     }
                     catch
                     {
@@ -299,11 +299,13 @@ namespace Zalviria.RDP.Client.BAL
                 if (servers == null)
                     servers = new List<RemoteConnection>();
 
+                // Other users' connections are written back unchanged.
+                var others = servers.Where(t => !Environment.UserName.Equals(t.AccessedBy)).ToList();
                 if (servers.Count > 0)
                 {
                     try
                     {
-                        servers = servers.Where(t => t.AccessedBy.Equals(Environment.UserName)).ToList();
+                        servers = servers.Where(t => Environment.UserName.Equals(t.AccessedBy)).ToList();
                     }
                     catch
                     {
@@ -322,7 +324,7 @@ namespace Zalviria.RDP.Client.BAL
                     servers.Add(this);
                 }
 
-                Write(servers);
+                Write(others.Concat(servers).ToList());
             }
             catch (SerializationException ex)
             {
@@ -350,11 +352,16 @@ namespace Zalviria.RDP.Client.BAL
             try
             {
                 var servers = Read();
+                if (servers == null)
+                    servers = new List<RemoteConnection>();
+
+                // Other users' connections are written back unchanged.
+                var others = servers.Where(t => !Environment.UserName.Equals(t.AccessedBy)).ToList();
                 if (servers.Count > 0)
                 {
                     try
                     {
-                        servers = servers.Where(t => t.AccessedBy.Equals(Environment.UserName)).ToList();
+                        servers = servers.Where(t => Environment.UserName.Equals(t.AccessedBy)).ToList();
                     }
                     catch
                     {
@@ -368,7 +375,7 @@ namespace Zalviria.RDP.Client.BAL
                     servers.Remove(remoteConnection);
                 }
 
-                Write(servers);
+                Write(others.Concat(servers).ToList());
             }
             catch (SerializationException ex)
             {

@@ -58,8 +58,8 @@ namespace Zalviria.Win.Core.Controls
                 {
                     // For messages 513 to 521, the client point is in LParam: x in the low 16 bits
                     // and y in the bits above.
-                    int x = (msg.LParam.ToInt32() & 0xffff);
-                    int y = (msg.LParam.ToInt32() >> 16);
+                    int x = (unchecked((int)msg.LParam.ToInt64()) & 0xffff);
+                    int y = (unchecked((int)msg.LParam.ToInt64()) >> 16);
                     Point hitTestPoint = new Point(x, y);
                     ListViewHitTestLocations hitTest = ListViewHitTestLocations.None;
                     try

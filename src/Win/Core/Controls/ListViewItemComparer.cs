@@ -38,8 +38,9 @@ namespace Zalviria.Win.Core.Controls
         public int Compare(object x, object y)
         {
             ListViewItem item1 = (ListViewItem)x, item2 = (ListViewItem)y;
-            int compareResult = string.Compare(item1.SubItems[SortColumn].Text,
-                item2.SubItems[SortColumn].Text);
+            // An item with fewer sub-items than the column compares as empty text.
+            int compareResult = string.Compare(item1.SubItems.Count > SortColumn ? item1.SubItems[SortColumn].Text : string.Empty,
+                item2.SubItems.Count > SortColumn ? item2.SubItems[SortColumn].Text : string.Empty);
 
             if (SortOrder == SortOrder.Ascending)
                 return compareResult;
