@@ -134,10 +134,9 @@ namespace Zalviria.RDP.Client.BAL
             var uploadFiles = new List<KeyValuePair<string, string>>();
             foreach (string file in response.UploadFiles)
             {
-                string filePath = file;
                 // Pairs the display name with the full path, so "C:\in\a.txt" becomes ("a.txt",
                 // "C:\in\a.txt").
-                uploadFiles.Add(new KeyValuePair<string, string>(Path.GetFileName(filePath), filePath));
+                uploadFiles.Add(new KeyValuePair<string, string>(Path.GetFileName(file), file));
             }
             result.Add("UploadFiles", uploadFiles);
 
@@ -146,8 +145,7 @@ namespace Zalviria.RDP.Client.BAL
             var downloadFiles = new List<KeyValuePair<string, string>>();
             foreach (string file in response.DownloadFiles)
             {
-                string filePath = file;
-                downloadFiles.Add(new KeyValuePair<string, string>(Path.GetFileName(filePath), filePath));
+                downloadFiles.Add(new KeyValuePair<string, string>(Path.GetFileName(file), file));
             }
             result.Add("DownloadFiles", downloadFiles);
 
