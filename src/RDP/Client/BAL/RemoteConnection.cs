@@ -213,9 +213,9 @@ namespace Zalviria.RDP.Client.BAL
                 {
                     var servers = list.OrderByDescending(t => t.AccessedOn).ToList();
                     list = new List<RemoteConnection>();
-                    var val1 = (byte) select;
-                    var val2 = servers.Count < val1 ? (byte) servers.Count : val1;
-                    for (byte count = 0; count < val2; count++)
+                    var requested = (byte) select;
+                    var limit = servers.Count < requested ? (byte) servers.Count : requested;
+                    for (byte count = 0; count < limit; count++)
                     {
                         list.Add(servers[count]);
                     }
